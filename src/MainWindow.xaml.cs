@@ -31,8 +31,9 @@ namespace DraggableLabelTest
         }
 
         /// <summary>
-        /// Every field uses the same Verdana 14pt black text. A NaN max width or height leaves that
-        /// field unbounded, which is the case whenever no layout file exists.
+        /// Every field uses the same Verdana 14pt black text. A max width of 0 and a max height of
+        /// double.MaxValue leave that field unbounded, which is the case whenever no layout file
+        /// exists.
         /// </summary>
         private void printButton_Click(object sender, RoutedEventArgs e)
         {
@@ -40,26 +41,26 @@ namespace DraggableLabelTest
             // is 36 units below the previous one, starting from 84. For example, email is at 84 +
             // 36 = 120 and date is at 84 + 180 = 264.
             var nameLocation = new Point(12, 12);
-            double nameMaxWidth = double.NaN;
-            double nameMaxHeight = double.NaN;
+            double nameMaxWidth = 0;
+            double nameMaxHeight = double.MaxValue;
             var addressLocation = new Point(12, 48);
-            double addressMaxWidth = double.NaN;
-            double addressMaxHeight = double.NaN;
+            double addressMaxWidth = 0;
+            double addressMaxHeight = double.MaxValue;
             var emailLocation = new Point(12, 84 + 36);
-            double emailMaxWidth = double.NaN;
-            double emailMaxHeight = double.NaN;
+            double emailMaxWidth = 0;
+            double emailMaxHeight = double.MaxValue;
             var countryLocation = new Point(12, 84 + 72);
-            double countryMaxWidth = double.NaN;
-            double countryMaxHeight = double.NaN;
+            double countryMaxWidth = 0;
+            double countryMaxHeight = double.MaxValue;
             var ageLocation = new Point(12, 84 + 108);
-            double ageMaxWidth = double.NaN;
-            double ageMaxHeight = double.NaN;
+            double ageMaxWidth = 0;
+            double ageMaxHeight = double.MaxValue;
             var genderLocation = new Point(12, 84 + 144);
-            double genderMaxWidth = double.NaN;
-            double genderMaxHeight = double.NaN;
+            double genderMaxWidth = 0;
+            double genderMaxHeight = double.MaxValue;
             var dateLocation = new Point(12, 84 + 180);
-            double dateMaxWidth = double.NaN;
-            double dateMaxHeight = double.NaN;
+            double dateMaxWidth = 0;
+            double dateMaxHeight = double.MaxValue;
 
             // The file is read relative to the current working directory. When it exists, it
             // replaces every default position and size.
