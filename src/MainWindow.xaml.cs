@@ -80,34 +80,34 @@ namespace DraggableLabelTest
                 });
                 // Single throws if the file has no NameLabel element or has more than one. The
                 // same applies to each label looked up after this.
-                var nameEl = els.Where(el => el.Name == "NameLabel").Single();
-                nameLocation = new Point(nameEl.Left, nameEl.Top);
-                nameMaxWidth = nameEl.Width;
-                nameMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "AddressLabel").Single();
-                addressLocation = new Point(nameEl.Left, nameEl.Top);
-                addressMaxWidth = nameEl.Width;
-                addressMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "EmailLabel").Single();
-                emailLocation = new Point(nameEl.Left, nameEl.Top);
-                emailMaxWidth = nameEl.Width;
-                emailMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "CountryLabel").Single();
-                countryLocation = new Point(nameEl.Left, nameEl.Top);
-                countryMaxWidth = nameEl.Width;
-                countryMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "AgeLabel").Single();
-                ageLocation = new Point(nameEl.Left, nameEl.Top);
-                ageMaxWidth = nameEl.Width;
-                ageMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "GenderLabel").Single();
-                genderLocation = new Point(nameEl.Left, nameEl.Top);
-                genderMaxWidth = nameEl.Width;
-                genderMaxHeight = nameEl.Height;
-                nameEl = els.Where(el => el.Name == "DateLabel").Single();
-                dateLocation = new Point(nameEl.Left, nameEl.Top);
-                dateMaxWidth = nameEl.Width;
-                dateMaxHeight = nameEl.Height;
+                var labelEl = els.Where(el => el.Name == "NameLabel").Single();
+                nameLocation = new Point(labelEl.Left, labelEl.Top);
+                nameMaxWidth = labelEl.Width;
+                nameMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "AddressLabel").Single();
+                addressLocation = new Point(labelEl.Left, labelEl.Top);
+                addressMaxWidth = labelEl.Width;
+                addressMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "EmailLabel").Single();
+                emailLocation = new Point(labelEl.Left, labelEl.Top);
+                emailMaxWidth = labelEl.Width;
+                emailMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "CountryLabel").Single();
+                countryLocation = new Point(labelEl.Left, labelEl.Top);
+                countryMaxWidth = labelEl.Width;
+                countryMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "AgeLabel").Single();
+                ageLocation = new Point(labelEl.Left, labelEl.Top);
+                ageMaxWidth = labelEl.Width;
+                ageMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "GenderLabel").Single();
+                genderLocation = new Point(labelEl.Left, labelEl.Top);
+                genderMaxWidth = labelEl.Width;
+                genderMaxHeight = labelEl.Height;
+                labelEl = els.Where(el => el.Name == "DateLabel").Single();
+                dateLocation = new Point(labelEl.Left, labelEl.Top);
+                dateMaxWidth = labelEl.Width;
+                dateMaxHeight = labelEl.Height;
             }
 
             // The XPS package lives only in memory. Nothing is written to disk, and the preview is
